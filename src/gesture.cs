@@ -53,6 +53,10 @@ public class gesture : MonoBehaviour {
 	/// and database without callbacks.
 	/// </summary>
 	void Update () {
+		pinchZoom();
+		if (isSwipe) {
+			swipe();
+		}
 		if (sensor) {
 			sensor.zoom = zoom;
 		}
