@@ -116,6 +116,7 @@ public class getPano : ImagePicker{
 	}
 
 	public void setLumination() {
+		sphereLeft.GetComponent<Renderer>().material.SetColor("_Color", new Color(slider.value, slider.value, slider.value));
 		sphereRight.GetComponent<Renderer>().material.SetColor("_Color", new Color(slider.value, slider.value, slider.value));
 	}	
 
@@ -173,7 +174,7 @@ public class getPano : ImagePicker{
 	/// side, giving 4000x2000.
 	/// </summary>
 	private Texture2D ImageToSphere(Texture2D image, float ratio) {
-		Texture2D tex = new Texture2D (image.width, image.height, TextureFormat.ETC_RGB4, true);
+		Texture2D tex;
 		
 		if (ratio >= 2.1f) {
 			int gap = image.width/2 - image.height;

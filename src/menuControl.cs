@@ -67,8 +67,8 @@ public class menuControl : MonoBehaviour {
 		}
 	
 
-		// Set in both branches, so the first toggle after six seconds hides the overlay.
-		isUploadHidden = false;
+		// Matches the overlay just set, so the first toggle shows a hidden overlay and hides a shown one.
+		isUploadHidden = PlayerPrefs.GetInt("hideArrow") == 1;
 		
 		back.SetActive(true);
 		saveBox.SetActive(false);

@@ -85,6 +85,7 @@ public class uploadImage : ImagePicker
 				break;
 			}
 			_menuControl.hideLoading();
+			_gesture.enableSwipe();
 			updateFlag = false;
 		}	
 	}
@@ -99,7 +100,7 @@ public class uploadImage : ImagePicker
 		StartImagePicker(data);	
 	}
 	/// <summary>
-	/// Swipe is off while picking; OnCancel turns it back on.
+	/// Swipe is off while picking; Update, once the picked image is shown, or OnCancel turns it back on.
 	/// </summary>
 	public void getImage(string leftOrRight){
 		_gesture.disableSwipe();
@@ -129,7 +130,7 @@ public class uploadImage : ImagePicker
 	/// Pads to 2:1 with black bars; ratios from 1.9 up to 2.1 return unchanged.
 	/// </summary>
 	Texture2D ImageToSphere(Texture2D image, float ratio){
-		Texture2D bgImage = new Texture2D(image.width, image.height);
+		Texture2D bgImage;
 		if (ratio >= 2.1f) {
 			// Example: 6000x2000 gives padding 500 above and below, 6000x3000, then scaled to
 			// 4000x2000.

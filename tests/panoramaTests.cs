@@ -71,7 +71,7 @@ public class panoramaTests : appTest {
 		Assert.Equal(side == "right", v.upload.imageR != null);
 		Assert.False(v.rightUpload.activeSelf);
 		stroke(500, 300, 300, 300);
-		Assert.Equal(0, offset(v.sphereLeft).x);
+		Assert.Equal(0.05f, offset(v.sphereLeft).x, 5);
 	}
 
 	[Fact]
@@ -92,6 +92,7 @@ public class panoramaTests : appTest {
 		open(1);
 		v.lightSlider.value = 0.4f;
 		v.pano.setLumination();
+		Assert.Equal(new Color(0.4f, 0.4f, 0.4f), material(v.sphereLeft).GetColor("_Color"));
 		Assert.Equal(new Color(0.4f, 0.4f, 0.4f), material(v.sphereRight).GetColor("_Color"));
 	}
 
