@@ -13,7 +13,7 @@ public class disableGameObject : MonoBehaviour {
 		toggle.isOn = false;
 		presetGameObject();
 		slider.minValue = 0f;
-		slider.maxValue = (float)(rootObjects.Count - 1);
+		slider.maxValue = rootObjects.Count - 1;
 		// The list holds this object's own active root, so index 0 exists.
 		index = System.Convert.ToInt32(slider.value);
 		textField.text = rootObjects[index].name;

@@ -42,7 +42,7 @@ public class gesture : MonoBehaviour {
 		if (_database && sphereLeft && sphereRight) {
 			// The database's stored x offset replaces the material's x, and the material's y is
 			// kept.
-			tileOffset = new Vector2((float)_database.tileOffset, tileOffset.y);
+			tileOffset = new Vector2(_database.tileOffset, tileOffset.y);
 			sphereLeft.GetComponent<Renderer>().material.SetTextureOffset("_MainTex", tileOffset);
 			sphereRight.GetComponent<Renderer>().material.SetTextureOffset("_MainTex", tileOffset);
 		}
@@ -134,7 +134,7 @@ public class gesture : MonoBehaviour {
 					touchRecorder.determineShapeApproximation(1.08f);
 				}
 
-				ShapeType shape = (ShapeType)touchRecorder.getDeterminedShape;
+				ShapeType shape = touchRecorder.getDeterminedShape;
 
 				// Only in viewer mode: in portrait a right swipe pans by -0.05; in landscape it
 				// goes to the previous scene.

@@ -68,7 +68,7 @@ public class getPano : ImagePicker{
 			if (imageRatio > MAX_IMAGE_RATIO) {
 				// Crop width = (ratio - 2) * height. Example: 5000x2000 has ratio 2.5, crops 1000
 				// and leaves 4000x2000.
-				int cropWidth = System.Convert.ToInt32(((float)imageRatio - (float)MAX_IMAGE_RATIO) * resizedImage.height);
+				int cropWidth = System.Convert.ToInt32((imageRatio - MAX_IMAGE_RATIO) * resizedImage.height);
 				resizedImage = CropTexture(resizedImage, cropWidth);
 			}
 
@@ -224,7 +224,7 @@ public class getPano : ImagePicker{
 		Texture2D res = new Texture2D(source.width - cropWidth, source.height);
 		for (int i = 0; i < res.width; i++) {
 			for (int j = 0; j < res.height; j++)
-				res.SetPixel(i, j, source.GetPixel(i + System.Convert.ToInt32(cropWidth/2), j));
+				res.SetPixel(i, j, source.GetPixel(i + cropWidth/2, j));
 		}
 
 		return res;

@@ -122,7 +122,7 @@ public class uploadImage : ImagePicker
 	public override void ImagePickerCallback(string result)
 	{
 		base.ImagePickerCallback(result);
-		tempImage = dataImage.loadImage as Texture2D;
+		tempImage = dataImage.loadImage;
 		_menuControl.isUpdated = true;
 		updateFlag = true;
 	}
@@ -192,7 +192,7 @@ public class uploadImage : ImagePicker
 		Texture2D crop = new Texture2D (source.width-cropWidth, source.height);
 		for (int i = 0; i < crop.width; i++) {
 			for (int j=0; j < crop.height; j++) {
-				crop.SetPixel (i, j, source.GetPixel(i + System.Convert.ToInt32(cropWidth/2), j));
+				crop.SetPixel (i, j, source.GetPixel(i + cropWidth/2, j));
 			}
 		}
 		return crop;
@@ -208,7 +208,7 @@ public class uploadImage : ImagePicker
 		float incY = (1.0f / (float)source.height) * ((float)source.height / targetHeight);
 		for(int px = 0; px < rpixels.Length; px++) {
 			rpixels[px] = source.GetPixelBilinear(incX * ((float)px % targetWidth),
-				incY*((float)Mathf.Floor(px / targetWidth)));
+				incY*Mathf.Floor(px / targetWidth));
 		}
 		result.SetPixels (rpixels, 0);
 		result.Apply ();
