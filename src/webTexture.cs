@@ -73,8 +73,7 @@ public class webTexture : MonoBehaviour
 			yield return _www [i];
 			_wwwThumbnail [i] 	= new WWW (demoThumbnailURL [i]);
 			yield return _wwwThumbnail [i];
-			string temp 		= "scene"+(i+1).ToString();
-			PlayerPrefs.SetInt(temp, 1);
+			PlayerPrefs.SetInt("scene"+(i+1).ToString(), 1);
 		}
 		// Textures fill only after every download ends; any error sends Update to the gallery.
 		for (int i = 0; i < totalDemo; i++) {
