@@ -17,25 +17,25 @@ public class imageSequence : MonoBehaviour {
 		prevImages = new Texture2D[50];
 
 		for (int i=0; i<prevImages.Length; i++) {
-			string id = string.Empty;
+			string fileName = string.Empty;
 			// Pads the index to five digits: 7 becomes "00007" and 12 becomes "00012".
 			if (i<10) {
-				id = "prevButton02_0000" + i.ToString();
+				fileName = "prevButton02_0000" + i.ToString();
 			} else if (i<100) {
-				id = "prevButton02_000" + i.ToString();
+				fileName = "prevButton02_000" + i.ToString();
 			}
-			path = "button2prev/" + id;
+			path = "button2prev/" + fileName;
 			prevImages[i] = (Texture2D)Resources.Load(path);
 		}
 
 		for (int i=0; i<nextImages.Length; i++) {
-			string id = string.Empty;
+			string fileName = string.Empty;
 			if (i<10) {
-				id = "NextButton02_0000" + i.ToString();
+				fileName = "NextButton02_0000" + i.ToString();
 			} else if (i<100) {
-				id = "NextButton02_000" + i.ToString();
+				fileName = "NextButton02_000" + i.ToString();
 			}
-			path = "button2next/" + id;
+			path = "button2next/" + fileName;
 			nextImages[i] = (Texture2D)Resources.Load(path);
 		}
 	}

@@ -54,18 +54,18 @@ public class uploadImage : ImagePicker
 	{
 		if (tempImage && updateFlag) {			
 			imageRatio = (float)tempImage.width / (float)tempImage.height;
-			int length = 2;
+			int maxImageRatio = 2;
 			resizedImage = tempImage;
-			if (imageRatio > length) {
+			if (imageRatio > maxImageRatio) {
 				// Example: 6000x2000 gives ratio 3, cropWidth (3-2)*2000 = 2000, leaving
 				// 4000x2000.
-				int cropWidth = System.Convert.ToInt32((imageRatio - length) * resizedImage.height); 
+				int cropWidth = System.Convert.ToInt32((imageRatio - maxImageRatio) * resizedImage.height); 
 				resizedImage = CropTexture (resizedImage, cropWidth);
 			}
 			// Quarter size capped at 256 wide and 512 tall; a 4000x2000 image becomes 256x500.
-			int maxHeight = Mathf.Min(512, resizedImage.height/4);
-			int maxWidth = Mathf.Min(256, resizedImage.width/4);
-			resizedImage = ScaleTexture (resizedImage,maxWidth, maxHeight);
+			int newResizedImageHeight = Mathf.Min(512, resizedImage.height/4);
+			int newResizedImageWidth = Mathf.Min(256, resizedImage.width/4);
+			resizedImage = ScaleTexture (resizedImage,newResizedImageWidth, newResizedImageHeight);
 			tempImage = ImageToSphere (tempImage, imageRatio);
 			Debug.Log("imageWidth "+tempImage.width);
 			switch(whichSphere){

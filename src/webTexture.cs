@@ -22,10 +22,10 @@ public class webTexture : MonoBehaviour
 	Texture2D[] demoPhoto;
 	Texture2D[] demoPhotoRight;
 	Texture2D[] demoThumbnail;
-	int allLoadedIndex;
+	int loadedCount;
 	void Start()
 	{
-		// At -1 the loop is empty and allLoadedIndex never matches, so the gallery waits until
+		// At -1 the loop is empty and loadedCount never matches, so the gallery waits until
 		// totalDemo is set.
 		totalDemo = -1;
 		x = loadingBar.transform.localScale.x;
@@ -34,11 +34,11 @@ public class webTexture : MonoBehaviour
 	}
 	void Update()
 	{
-		allLoadedIndex = 0;
+		loadedCount = 0;
 		for (int i = 0; i < totalDemo; i++) {
 			if (demoPhoto [i] != null && demoThumbnail[i] != null) {
 				_VRpanoManager.CreateDemo (i + 1, 0.045f, demoThumbnail [i], demoPhoto [i], null);
-				allLoadedIndex++;
+				loadedCount++;
 			}
 		}
 		// Grows a fixed step per frame, not with download progress.
@@ -48,7 +48,7 @@ public class webTexture : MonoBehaviour
 			StopCoroutine ("SetDemo");
 			_VRpanoManager._gallery();
 		}
-		if (allLoadedIndex == totalDemo) {
+		if (loadedCount == totalDemo) {
 			PlayerPrefs.SetInt("demoLoaded", 1);
 			StopCoroutine("SetDemo");
 			_VRpanoManager._gallery();
